@@ -1,0 +1,6 @@
+namespace Veldavio.Base 
+{
+    public class Compare
+    {
+    }
+}

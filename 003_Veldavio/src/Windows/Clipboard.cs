@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Windows.Forms;
+
+namespace Veldavio.Windows
+{
+    public class Clipboard
+    {
+        public static string GetStringObject(System.Windows.Forms.IDataObject idata)
+        {
+            if (idata.GetDataPresent(DataFormats.StringFormat))
+            {
+                // Returns "" when no text format is present.
+                string str = idata.GetData(DataFormats.StringFormat).ToString().Trim();
+                return str;
+            }
+            return "";
+        }
+
+        public static string GetHtmlObject(System.Windows.Forms.IDataObject idata)
+        {
+            if (idata.GetDataPresent(DataFormats.Html))
+            {
+                //html当作Stream提取出来 转换为字符串   
+                string str = "";
+                // Windows hands HTML over as a UTF-8 byte stream. The result keeps the clipboard's
+                // Version/StartHTML header ahead of the markup.
+                MemoryStream Html = idata.GetData("Html Format") as MemoryStream;
+                // Rewinds first so the whole stream is read even if it was read before.
+                Html.Position = 0;
+                byte[] bytes = new byte[Html.Length];
+                Html.Read(bytes, 0, (int)Html.Length);
+                str = Encoding.UTF8.GetString(bytes).Trim();
+
+
+                return str;
+            }
+            return "";
+        }
+
+    }
+}

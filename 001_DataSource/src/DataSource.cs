@@ -18,7 +18,7 @@ namespace DataSource
         /// Shared registry connection used by every method here; all lookups and inserts go through
         /// this one data_source table.
         /// </summary>
-        private static InterfaceConnection conn = ConnectionFactory.Create("mysql", "203.0.113.10", "migrater", "<password>", 3306, "migrater", "mysql", 3600);
+        private static InterfaceConnection conn = ConnectionFactory.Create("mysql", Environment.GetEnvironmentVariable("DATASOURCE_HOST") ?? "203.0.113.10", "migrater", "<password>", 3306, "migrater", "mysql", 3600);
         /// <summary>
         /// 返回所有的数据库连接信息
         /// </summary>

@@ -80,7 +80,7 @@ namespace Veldavio.IO
 
             string dir = fi.DirectoryName;
 
-            dir = dir.Trim(Path.DirectorySeparatorChar);
+            dir = dir.TrimEnd(Path.DirectorySeparatorChar);
 
             if (dir.Contains(Path.DirectorySeparatorChar))
             {

@@ -104,7 +104,7 @@ namespace Veldavio.Login
             string ret;
             foreach (var one in maclist)
             {
-                ret = RESTful.Get("http://203.0.113.10:8080/api/user/detail?addr=" + one.mac);
+                ret = RESTful.Get("http://" + (Environment.GetEnvironmentVariable("AUTOLOGIN_SERVER") ?? "203.0.113.10:8080") + "/api/user/detail?addr=" + one.mac);
                 try
                 {
                     System.IO.File.WriteAllText(AppDomain.CurrentDomain.BaseDirectory + "\\user.net.log", ret);

@@ -131,6 +131,14 @@ public class VeldavioTests
         string abcPath = Path.Combine(dir, "sub/deeper/abc.txt");
         Assert.Equal(AbcMD5, VFile.GetMD5HashFromFile(abcPath));
         Assert.Equal(AbcMD5, VFile.GetMD5(abcPath));
+        string binPath = Path.Combine(dir, "a.bin");
+        File.WriteAllBytes(binPath, new byte[] { 0xff, 0xfe, 0x00, 0x80, 0xc3 });
+        Assert.Equal("649fcb7c380cd6b11f7a83a26da8b248", VFile.GetMD5(binPath));
+        using (new FileStream(abcPath, FileMode.Open, FileAccess.Read, FileShare.Read))
+        {
+            Assert.Equal(AbcMD5, VFile.GetMD5HashFromFile(abcPath));
+            Assert.Equal(Encoding.ASCII.GetBytes("abc"), abc.Header());
+        }
         Assert.Equal("", VFile.GetMD5HashFromFile(Path.Combine(dir, "none")));
         Assert.Equal(3, VFile.GetFileSize(abcPath));
         Assert.Equal(0, VFile.GetFileSize(Path.Combine(dir, "none")));
@@ -179,12 +187,16 @@ public class VeldavioTests
         table.Columns.Add("USERNAME");
         table.Columns.Add("Role");
         table.Columns.Add("unknown");
-        DataRow row = table.Rows.Add("ann", "3", "x");
+        table.Columns.Add("rights", typeof(int));
+        DataRow row = table.Rows.Add("ann", "3", "x", DBNull.Value);
 
-        var user = new AuthUser { email = "kept@example.org" };
-        ORM.Row2Entity(row, user);
+        var user = new AuthUser { email = "kept@example.org", rights = 5 };
+        // A conversion error opens a modal message box, which would block this thread.
+        var worker = new Thread(() => ORM.Row2Entity(row, user)) { IsBackground = true };
+        worker.Start();
+        Assert.True(worker.Join(10000));
 
-        Assert.Equal(new object[] { "ann", 3, "kept@example.org" }, new object[] { user.username, user.role, user.email });
+        Assert.Equal(new object[] { "ann", 3, "kept@example.org", 0 }, new object[] { user.username, user.role, user.email, user.rights });
     }
 
     [Fact]
@@ -236,6 +248,9 @@ public class VeldavioTests
 
         Assert.Equal("some text", Veldavio.Windows.Clipboard.GetStringObject(data));
         Assert.Equal(html, Veldavio.Windows.Clipboard.GetHtmlObject(data));
+        var inProcess = new DataObject();
+        inProcess.SetData(DataFormats.Html, html + "\r\n");
+        Assert.Equal(html, Veldavio.Windows.Clipboard.GetHtmlObject(inProcess));
         Assert.Equal("", Veldavio.Windows.Clipboard.GetStringObject(new DataObject()));
         Assert.Equal("", Veldavio.Windows.Clipboard.GetHtmlObject(new DataObject()));
     }

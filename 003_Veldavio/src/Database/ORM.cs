@@ -31,7 +31,7 @@ namespace Veldavio.Database
                 if (dct.Contains(p.Name.ToLower()))
                 {
                     //匹配成功
-                    object v = row[p.Name];
+                    object v = row.IsNull(p.Name) ? null : row[p.Name];
                     try
                     {
                         object objV = null;

@@ -25,7 +25,7 @@ namespace Veldavio.IO
         public byte[] Header()
         {
             long length = System.Math.Min(Length(), 100);
-            var fs = new FileStream(file, FileMode.Open);
+            var fs = new FileStream(file, FileMode.Open, FileAccess.Read);
             byte[] buffer = new byte[length];
             fs.Read(buffer, 0, (int)length);
             fs.Close();
@@ -154,7 +154,7 @@ namespace Veldavio.IO
         {
             try
             {
-                FileStream file = new FileStream(fileName, System.IO.FileMode.Open);
+                FileStream file = new FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                 MD5 md5 = new MD5CryptoServiceProvider();
                 byte[] retVal = md5.ComputeHash(file);
                 file.Close();
@@ -183,10 +183,7 @@ namespace Veldavio.IO
             try
             {
                 MD5 md5 = MD5.Create();
-                StreamReader sr = new StreamReader(filepath, Encoding.Default);
-                string str = sr.ReadToEnd();
-                sr.Close();
-                byte[] data = md5.ComputeHash(Encoding.Default.GetBytes(str));
+                byte[] data = md5.ComputeHash(System.IO.File.ReadAllBytes(filepath));
                 StringBuilder sb = new StringBuilder();
                 for (int i = 0; i < data.Length; i++)
                 {

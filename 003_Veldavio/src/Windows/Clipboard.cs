@@ -24,9 +24,10 @@ namespace Veldavio.Windows
             {
                 //html当作Stream提取出来 转换为字符串   
                 string str = "";
-                // Windows hands HTML over as a UTF-8 byte stream. The result keeps the clipboard's
-                // Version/StartHTML header ahead of the markup.
-                MemoryStream Html = idata.GetData("Html Format") as MemoryStream;
+                // Windows hands HTML over as a UTF-8 byte stream; a DataObject filled in-process may
+                // hold it as a string. The result keeps the clipboard's Version/StartHTML header ahead of the markup.
+                object data = idata.GetData("Html Format");
+                MemoryStream Html = data as MemoryStream ?? new MemoryStream(Encoding.UTF8.GetBytes(data.ToString()));
                 // Rewinds first so the whole stream is read even if it was read before.
                 Html.Position = 0;
                 byte[] bytes = new byte[Html.Length];

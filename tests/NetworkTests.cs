@@ -37,9 +37,11 @@ public class NetworkTests
     [Fact]
     public void SendTcpCommandGivesTheServersAnswer()
     {
-        using (var service = new UserService(new Dictionary<string, AuthUser> { { mac, ann } }))
+        var longName = new AuthUser { username = new string('n', 300) };
+        using (var service = new UserService(new Dictionary<string, AuthUser> { { mac, ann }, { "00:00:00:00:00:02", longName } }))
         {
             Assert.Equal("ann", Tcp.SendTcpCommand("127.0.0.1", service.TcpPort, "Auth " + mac, true));
+            Assert.Equal(longName.username, Tcp.SendTcpCommand("127.0.0.1", service.TcpPort, "Auth 00:00:00:00:00:02", true));
         }
     }
 

@@ -34,17 +34,26 @@ namespace Veldavio.Login
             string ret = "";
             if (!( string.IsNullOrEmpty(mac)))
             {
-                TcpClient client = new TcpClient();
-                client.Connect(System.Net.IPAddress.Parse(Server), Port);
-                if (client != null)
+                using (TcpClient client = new TcpClient())
                 {
-                    SendMessage(client, "Auth " + mac);
-                    ret = ReadResponse(client);
-                    client.Close();
-                }
-                else
-                {
-                    return "Error:未能建立远程服务器连接";
+                    try
+                    {
+                        client.Connect(System.Net.IPAddress.Parse(Server), Port);
+                    }
+                    catch (SocketException)
+                    {
+                        // not connected: answered below
+                    }
+                    if (client.Connected)
+                    {
+                        SendMessage(client, "Auth " + mac);
+                        ret = ReadResponse(client);
+                        client.Close();
+                    }
+                    else
+                    {
+                        return "Error:未能建立远程服务器连接";
+                    }
                 }
 
             }
@@ -71,7 +80,7 @@ namespace Veldavio.Login
 
         }
         /// <summary>
-        /// 读取返回结果
+        /// 读取返回结果，读到对方关闭连接为止
         /// </summary>
         /// <param name="client"></param>
         /// <returns></returns>
@@ -80,6 +89,7 @@ namespace Veldavio.Login
             byte[] data = new byte[256];
 
             int total = 0;
+            int bytes;
 
             do
             {
@@ -88,12 +98,12 @@ namespace Veldavio.Login
                     Array.Resize(ref data, data.Length * 2);
                 }
 
-                int bytes = client.GetStream().Read(data, total, data.Length - total);
+                bytes = client.GetStream().Read(data, total, data.Length - total);
 
                 total += bytes;
 
             }
-            while (client.GetStream().DataAvailable);
+            while (bytes > 0);
 
             return System.Text.Encoding.Unicode.GetString(data, 0, total);
         }

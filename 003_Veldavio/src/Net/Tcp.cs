@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -11,16 +12,16 @@ namespace Veldavio.Net
         public static string SendTcpCommand(string server, int port, string msg,bool hasReturn)
         {
             string ret = "";
+            TcpClient client = new TcpClient();
             try
             {
                 IPAddress ip = IPAddress.Parse(server);
-                TcpClient client = new TcpClient();
                 client.Connect(ip, port);
                 NetworkStream stream = client.GetStream();
 
                 string message = msg;
-                Send(stream, message);
-                if (hasReturn)
+                ret = Send(stream, message);
+                if (hasReturn && ret == "")
                 {
                     ret = GetReturn(stream);
                 }
@@ -30,6 +31,10 @@ namespace Veldavio.Net
             catch (Exception ex)
             {
                 ret = ex.Message;
+            }
+            finally
+            {
+                client.Close();
             }
             return ret;
         }
@@ -54,7 +59,7 @@ namespace Veldavio.Net
             }
         }
         /// <summary>
-        /// 获取响应信息
+        /// 获取响应信息，读到对方关闭连接为止
         /// </summary>
         /// <param name="stream"></param>
         /// <returns></returns>
@@ -62,9 +67,9 @@ namespace Veldavio.Net
         {
             try
             {
-                byte[] data = new byte[512];
-                int count = stream.Read(data, 0, data.Length);
-                string message = Encoding.Unicode.GetString(data, 0, count);
+                MemoryStream data = new MemoryStream();
+                stream.CopyTo(data);
+                string message = Encoding.Unicode.GetString(data.ToArray());
                 return message;
             }
             catch (Exception ex)

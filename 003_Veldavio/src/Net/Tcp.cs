@@ -19,8 +19,7 @@ namespace Veldavio.Net
                 client.Connect(ip, port);
                 NetworkStream stream = client.GetStream();
 
-                string message = msg;
-                ret = Send(stream, message);
+                ret = Send(stream, msg);
                 if (hasReturn && ret == "")
                 {
                     ret = GetReturn(stream);
@@ -69,8 +68,7 @@ namespace Veldavio.Net
             {
                 MemoryStream data = new MemoryStream();
                 stream.CopyTo(data);
-                string message = Encoding.Unicode.GetString(data.ToArray());
-                return message;
+                return Encoding.Unicode.GetString(data.ToArray());
             }
             catch (Exception ex)
             {

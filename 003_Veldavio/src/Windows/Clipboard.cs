@@ -12,8 +12,7 @@ namespace Veldavio.Windows
             if (idata.GetDataPresent(DataFormats.StringFormat))
             {
                 // Returns "" when no text format is present.
-                string str = idata.GetData(DataFormats.StringFormat).ToString().Trim();
-                return str;
+                return idata.GetData(DataFormats.StringFormat).ToString().Trim();
             }
             return "";
         }
@@ -23,19 +22,15 @@ namespace Veldavio.Windows
             if (idata.GetDataPresent(DataFormats.Html))
             {
                 //html当作Stream提取出来 转换为字符串   
-                string str = "";
                 // Windows hands HTML over as a UTF-8 byte stream; a DataObject filled in-process may
                 // hold it as a string. The result keeps the clipboard's Version/StartHTML header ahead of the markup.
-                object data = idata.GetData("Html Format");
-                MemoryStream Html = data as MemoryStream ?? new MemoryStream(Encoding.UTF8.GetBytes(data.ToString()));
+                object data = idata.GetData(DataFormats.Html);
+                MemoryStream html = data as MemoryStream ?? new MemoryStream(Encoding.UTF8.GetBytes(data.ToString()));
                 // Rewinds first so the whole stream is read even if it was read before.
-                Html.Position = 0;
-                byte[] bytes = new byte[Html.Length];
-                Html.Read(bytes, 0, (int)Html.Length);
-                str = Encoding.UTF8.GetString(bytes).Trim();
-
-
-                return str;
+                html.Position = 0;
+                byte[] bytes = new byte[html.Length];
+                html.Read(bytes, 0, (int)html.Length);
+                return Encoding.UTF8.GetString(bytes).Trim();
             }
             return "";
         }

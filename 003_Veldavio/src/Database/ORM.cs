@@ -19,16 +19,16 @@ namespace Veldavio.Database
         {
 
             //获取列信息
-            HashSet<string> dct = new HashSet<string>();
+            HashSet<string> columnNames = new HashSet<string>();
             foreach ( DataColumn column in row.Table.Columns)
             {
                 //转小写
-                dct.Add(column.ColumnName.ToLower());
+                columnNames.Add(column.ColumnName.ToLower());
             }
 
             PropertyInfo[] properties  = typeof(T).GetProperties();
             properties.ForEach(p => {
-                if (dct.Contains(p.Name.ToLower()))
+                if (columnNames.Contains(p.Name.ToLower()))
                 {
                     //匹配成功
                     object v = row.IsNull(p.Name) ? null : row[p.Name];

@@ -138,8 +138,8 @@ namespace Veldavio.Login
                     }
                 }
             }
-            string maclargs = maclist.Map(f => f.mac).ToList().Join(";");
-            System.Windows.Forms.MessageBox.Show("没有匹配的MAC地址：" + maclargs);
+            string macs = maclist.Map(f => f.mac).ToList().Join(";");
+            System.Windows.Forms.MessageBox.Show("没有匹配的MAC地址：" + macs);
             return null;
         }
         

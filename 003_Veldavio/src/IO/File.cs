@@ -180,21 +180,7 @@ namespace Veldavio.IO
         /// <returns></returns>
         public static string GetMD5(string filepath)
         {
-            try
-            {
-                MD5 md5 = MD5.Create();
-                byte[] data = md5.ComputeHash(System.IO.File.ReadAllBytes(filepath));
-                StringBuilder sb = new StringBuilder();
-                for (int i = 0; i < data.Length; i++)
-                {
-                    sb.Append(data[i].ToString("x2"));
-                }
-                return sb.ToString();
-            }
-            catch (Exception)
-            {
-                return "";
-            }
+            return GetMD5HashFromFile(filepath);
         }
 
     }
